@@ -166,40 +166,16 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
             txtDescription.Text = value;
         }
     }
-    /// <summary>
-    /// The value lives in ViewState and defaults to false on first read, so it survives postbacks
-    /// without a database call.
-    /// </summary>
     public bool HasChild
     {
-        get
-        {
-            if (ViewState["HasChild"] == null)
-            {
-                ViewState["HasChild"] = false;
-            }
-            return (bool)ViewState["HasChild"];
-        }
-        set
-        {
-            ViewState["HasChild"] = value;
-        }
+        get { return ddlHasChild.SelectedValue == "True"; }
+        set { ddlHasChild.SelectedValue = value.ToString(); }
     }
 
     public bool HasSize
     {
-        get
-        {
-            if (ViewState["HasSize"] == null)
-            {
-                ViewState["HasSize"] = false;
-            }
-            return (bool)ViewState["HasSize"];
-        }
-        set
-        {
-            ViewState["HasSize"] = value;
-        }
+        get { return ddlhasSize.SelectedValue == "True"; }
+        set { ddlhasSize.SelectedValue = value.ToString(); }
     }
 
 
@@ -452,11 +428,11 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
     {
         // When there are no size rows, only the add button is offered, so the first size can be
         // created.
+        GrdProducts.DataSource = dtProductsHasSizes;
+        GrdProducts.DataBind();
         if (dtProductsHasSizes.Rows.Count > 0)
         {
             btnAddSizes.Visible = false;
-            GrdProducts.DataSource = dtProductsHasSizes;
-            GrdProducts.DataBind();
             ShowProductUpDown();
         }
         else
@@ -473,10 +449,10 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
         // Features with IsOptional False go to GrdFeatures, and those with IsOptional True go to
         // GrdOptional.
         dvFeatures.RowFilter = "IsOptional=False";
+        GrdFeatures.DataSource = dvFeatures;
+        GrdFeatures.DataBind();
         if (dvFeatures.Count > 0)
         {
-            GrdFeatures.DataSource = dvFeatures;
-            GrdFeatures.DataBind();
             btnaddFeatures.Visible = false;
             ShowUpDown();
         }
@@ -488,10 +464,10 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
 
         DataView dvFeaturesOptional = dtProductFeatureMaster.DefaultView;
         dvFeaturesOptional.RowFilter = "IsOptional=True";
+        GrdOptional.DataSource = dvFeaturesOptional;
+        GrdOptional.DataBind();
         if (dvFeaturesOptional.Count > 0)
         {
-            GrdOptional.DataSource = dvFeaturesOptional;
-            GrdOptional.DataBind();
             btnaddOptionalFeatures.Visible = false;
             ShowOptionalUpDown();
         }
