@@ -13,6 +13,7 @@ rm -rf src/Web/ckeditor && cp -r node_modules/ckeditor4 src/Web/ckeditor
 
 stop=""
 trap 'eval "$stop"' EXIT
+trap exit INT TERM
 if ! service mariadb status >/dev/null; then
     service mariadb start
     stop="service mariadb stop"
