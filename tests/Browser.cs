@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 /// <summary>
 /// Uses the started site as a browser does: keeps the session cookie, reads the form of the page it
 /// got last, and posts it back with the control that is clicked. Controls are named by the end of
-/// their form name (a regular expression such as "GrdFeatures.*btnup").
+/// their form name (a regular expression such as "GrdFeatures\S*btnup").
 /// </summary>
 public class Browser
 {
@@ -22,8 +22,7 @@ public class Browser
 
     public string Get(string url) => Send(new HttpRequestMessage(HttpMethod.Get, url));
 
-    public string Name(string id, int n = 0) =>
-        Regex.Matches(Html, "name=\"([^\"]*" + id + ")\"").Select(m => m.Groups[1].Value).ElementAt(n);
+    public string Name(string id, int n = 0) => Names(id)[n];
 
     public List<string> Names(string id) =>
         Regex.Matches(Html, "name=\"([^\"]*" + id + ")\"").Select(m => m.Groups[1].Value).ToList();
@@ -36,7 +35,11 @@ public class Browser
         foreach (var (id, value) in set)
         {
             if (value is string text) fields[Name(id)] = text;
-            else form.Add(new ByteArrayContent((((string, byte[]))value).Item2), Name(id), (((string, byte[]))value).Item1);
+            else
+            {
+                var (file, data) = ((string, byte[]))value;
+                form.Add(new ByteArrayContent(data), Name(id), file);
+            }
         }
         string tag = Regex.Match(Html, "<\\w+[^>]*name=\"" + Regex.Escape(clicked) + "\"[^>]*>").Value;
         if (tag.StartsWith("<select")) fields["__EVENTTARGET"] = clicked;

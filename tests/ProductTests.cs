@@ -99,9 +99,9 @@ public class ProductTests
         int id = SaveNew(Unique("Handed"));
 
         OpenWithPanels(id);
-        Assert.Single(_browser.Names("GrdFeatures.*ImgBanner"));
+        Assert.Single(_browser.Names("GrdFeatures\\S*ImgBanner"));
         OpenWithPanels(0);
-        Assert.Empty(_browser.Names("GrdFeatures.*ImgBanner"));
+        Assert.Empty(_browser.Names("GrdFeatures\\S*ImgBanner"));
     }
 
     [Fact]
@@ -141,14 +141,14 @@ public class ProductTests
         _browser.Post(_browser.Name("ImgBanner", 1));
         Assert.Contains("value=\"second\"", _browser.Html);
         Assert.Contains(">second.gif</span>", _browser.Html);
-        Assert.Single(_browser.Names("GrdFeatures.*btnup"));
-        Assert.Single(_browser.Names("GrdFeatures.*btndown"));
+        Assert.Single(_browser.Names("GrdFeatures\\S*btnup"));
+        Assert.Single(_browser.Names("GrdFeatures\\S*btndown"));
 
-        _browser.Post(_browser.Name("GrdFeatures.*btnup"));
+        _browser.Post(_browser.Name("GrdFeatures\\S*btnup"));
         Assert.True(_browser.Html.IndexOf("second") < _browser.Html.IndexOf("first"));
         _browser.Post(_browser.Name("ImgDelete"));
         _browser.Post(_browser.Name("ImgDelete"));
-        Assert.Empty(_browser.Names("GrdFeatures"));
+        Assert.Empty(_browser.Names("GrdFeatures\\S*ImgBanner"));
         Assert.Contains("btnaddFeatures", _browser.Html);
     }
 
@@ -160,9 +160,9 @@ public class ProductTests
         _browser.Post(_browser.Name("btnAddOptional"));
         _browser.Post(_browser.Name("ImgBanner1"));
         _browser.Post(_browser.Name("btnSaveRecs1"), ("txtOptionalDescription", "extra"));
-        _browser.Post(_browser.Name("GrdOptional.*btndown"));
+        _browser.Post(_browser.Name("GrdOptional\\S*btndown"));
 
-        Assert.Empty(_browser.Names("GrdFeatures"));
+        Assert.Empty(_browser.Names("GrdFeatures\\S*ImgBanner"));
         Assert.Equal(2, _browser.Names("ImgBanner1").Count);
         Assert.Contains("extra", _browser.Html.Substring(_browser.Html.IndexOf(_browser.Name("ImgBanner1", 1))));
     }
@@ -177,7 +177,7 @@ public class ProductTests
         var fields = new[] { ("txtHasSizesProductName", "Elbow"), ("txtSizesProductCode", "E-1"), ("txtsizesproduct", "2in"), ("txtSizesProductGuage", "heavy"),
             ("txtSizesProductFeatures", "bends"), ("txtSizesProductPackQty", "12"), ("txtSizesProductUsedForText", "water") };
         _browser.Post(_browser.Name("btnSaveRecs2"), fields.Select(f => (f.Item1, (object)f.Item2)).Append(("FileUpload3", ("elbow.png", Png))).ToArray());
-        _browser.Post(_browser.Name("GrdProducts.*btndown"));
+        _browser.Post(_browser.Name("GrdProducts\\S*btndown"));
 
         _browser.Post(_browser.Name("ImgBanner2", 1));
         foreach (var (id, value) in fields)
@@ -187,7 +187,7 @@ public class ProductTests
         Assert.Contains(">elbow.png</span>", _browser.Html);
         _browser.Post(_browser.Name("ImgDelete2"));
         _browser.Post(_browser.Name("ImgDelete2"));
-        Assert.Empty(_browser.Names("GrdProducts"));
+        Assert.Empty(_browser.Names("GrdProducts\\S*ImgBanner2"));
     }
 
     [Fact]
