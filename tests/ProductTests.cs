@@ -49,18 +49,20 @@ public class ProductTests
     [Fact]
     public void SaveStoresNewProductWithItsImage()
     {
-        string name = Unique("Pipe"), parent = SaveNew(Unique("Top")).ToString();
-        int id = SaveNew(name, ("txtProductCode", "P-17"), ("chkFastMovers", "on"), ("ddlshowParent", parent), ("ddlHasChild", "True"),
+        string name = Unique("Pipe"), top = Unique("Top"), parent = SaveNew(top).ToString();
+        int id = SaveNew(name, ("txtProductCode", "P-17"), ("chkFastMovers", "on"), ("ddlshowParent", parent), ("ddlHasChild", "True"), ("ddlhasSize", "True"),
             ("txtDescription", "<p>desc</p>"), ("CKEditorUses", "<p>uses</p>"), ("CKEditorControlFeatures", "<p>feat</p>"),
             ("CKEditorControlOptionalFeatures", "<p>opt</p>"), ("fileUploadMainProdImg", (name + ".PNG", Png)));
         Assert.Equal(Png, Download("Upload/Products/" + name + ".PNG"));
 
         string html = _browser.Get("Admin/AddProduct.aspx?ProductID=" + id);
-        foreach (string stored in new[] { "value=\"" + name + "\"", "value=\"P-17\"", "checked=\"checked\"", "selected=\"selected\" value=\"" + parent + "\"",
-            "selected=\"selected\" value=\"True\"", "&lt;p&gt;desc", "&lt;p&gt;uses", "&lt;p&gt;feat", "&lt;p&gt;opt", ">" + name + ".PNG</span>" })
+        foreach (string stored in new[] { "value=\"" + name + "\"", "value=\"P-17\"", "checked=\"checked\"", "selected=\"selected\" value=\"" + parent + "\">" + top + "<",
+            "&lt;p&gt;desc", "&lt;p&gt;uses", "&lt;p&gt;feat", "&lt;p&gt;opt", ">" + name + ".PNG</span>" })
         {
             Assert.Contains(stored, html);
         }
+        Assert.Equal(2, Regex.Matches(html, "selected=\"selected\" value=\"True\"").Count);
+        Assert.Contains("selected=\"selected\" value=\"0\">---Select---<", _browser.Get("Admin/AddProduct.aspx?ProductID=" + parent));
     }
 
     [Fact]

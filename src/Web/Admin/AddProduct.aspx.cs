@@ -74,17 +74,9 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
         ddlshowParent.DataTextField = "Product";
         ddlshowParent.DataValueField = "ProductId";
         ddlshowParent.DataBind();
-        // When editing, the parent list is preselected with the ProductID value itself, and no
-        // "---Select---" placeholder is added. A value of "0" means a new product, and the
-        // placeholder then maps to parent 0.
-        if (Request.QueryString["ProductID"].ToString() != "0")
-        {
-            ddlshowParent.SelectedValue = Request.QueryString["ProductID"].ToString();
-        }
-        else
-        {
-            ddlshowParent.Items.Insert(0, new ListItem("---Select---", "0"));
-        }
+        // The "---Select---" placeholder maps to parent 0. When editing, the presenter then selects
+        // the stored parent through ParentId.
+        ddlshowParent.Items.Insert(0, new ListItem("---Select---", "0"));
     }
 
     #region IButtonEvents Region
@@ -210,7 +202,7 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
         get { return MVPClassLib.General.Util.String2Int(ddlshowParent.SelectedItem.Value); }
         set
         {
-            ddlshowParent.SelectedItem.Value = value.ToString();
+            ddlshowParent.SelectedValue = value.ToString();
 
         }
     }
@@ -334,7 +326,7 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
         get { return MVPClassLib.General.Util.String2Int(ddlshowParent.SelectedItem.Value); }
         set
         {
-            ddlshowParent.SelectedItem.Value = value.ToString();
+            ddlshowParent.SelectedValue = value.ToString();
 
         }
     }
