@@ -24,7 +24,7 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
     {
         if (!IsPostBack)
         {
-            Label lbl = (Label)(Master.FindControl("lblPageHEading").FindControl("lblPageHEading"));
+            Label lbl = (Label)Master.FindControl("lblPageHEading");
             lbl.Text = "Product Master";
             FillParent();
             // A nonzero ProductId opens an existing product, so the main fields start read-only
