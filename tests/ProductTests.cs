@@ -4,7 +4,7 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The jobs of the Product Master pages, run against the started site as an admin runs them.</summary>
+/// <summary>What an admin does on the Product Master pages, run against the started site.</summary>
 public class ProductTests
 {
     private static readonly byte[] Png = { 137, 80, 78, 71, 13, 10, 26, 10 };

@@ -478,13 +478,13 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
     {
         if (GrdFeatures.Rows.Count > 0)
         {
-            GridViewRow gvrow = GrdFeatures.Rows[0];
-            Button btn1 = (Button)gvrow.FindControl("btnup");
-            btn1.Visible = false;
+            GridViewRow firstRow = GrdFeatures.Rows[0];
+            Button btnUp = (Button)firstRow.FindControl("btnup");
+            btnUp.Visible = false;
 
-            GridViewRow gvrow1 = GrdFeatures.Rows[GrdFeatures.Rows.Count - 1];
-            Button btn11 = (Button)gvrow1.FindControl("btndown");
-            btn11.Visible = false;
+            GridViewRow lastRow = GrdFeatures.Rows[GrdFeatures.Rows.Count - 1];
+            Button btnDown = (Button)lastRow.FindControl("btndown");
+            btnDown.Visible = false;
         }
 
     }
@@ -493,13 +493,13 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
     {
         if (GrdProducts.Rows.Count > 0)
         {
-            GridViewRow gvrow = GrdProducts.Rows[0];
-            Button btn1 = (Button)gvrow.FindControl("btnup");
-            btn1.Visible = false;
+            GridViewRow firstRow = GrdProducts.Rows[0];
+            Button btnUp = (Button)firstRow.FindControl("btnup");
+            btnUp.Visible = false;
 
-            GridViewRow gvrow1 = GrdProducts.Rows[GrdProducts.Rows.Count - 1];
-            Button btn11 = (Button)gvrow1.FindControl("btndown");
-            btn11.Visible = false;
+            GridViewRow lastRow = GrdProducts.Rows[GrdProducts.Rows.Count - 1];
+            Button btnDown = (Button)lastRow.FindControl("btndown");
+            btnDown.Visible = false;
         }
 
     }
@@ -507,13 +507,13 @@ public partial class Admin_AddProduct : System.Web.UI.Page, IProductDetailsView
     {
         if (GrdOptional.Rows.Count > 0)
         {
-            GridViewRow gvrow = GrdOptional.Rows[0];
-            Button btn1 = (Button)gvrow.FindControl("btnup");
-            btn1.Visible = false;
+            GridViewRow firstRow = GrdOptional.Rows[0];
+            Button btnUp = (Button)firstRow.FindControl("btnup");
+            btnUp.Visible = false;
 
-            GridViewRow gvrow1 = GrdOptional.Rows[GrdOptional.Rows.Count - 1];
-            Button btn11 = (Button)gvrow1.FindControl("btndown");
-            btn11.Visible = false;
+            GridViewRow lastRow = GrdOptional.Rows[GrdOptional.Rows.Count - 1];
+            Button btnDown = (Button)lastRow.FindControl("btndown");
+            btnDown.Visible = false;
         }
 
     }
